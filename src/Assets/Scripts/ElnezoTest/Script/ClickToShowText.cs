@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+public class ClickToShowText : MonoBehaviour, IPointerClickHandler
+{
+  public string textIndex;
+  public void OnPointerClick(PointerEventData eventData)
+  {
+    Tools.instance.ShowToolName(textIndex);
+  }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class TopToLight : MonoBehaviour
+{
+    
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Advertisements;
+
+public class UnityADInteractable : MonoBehaviour
+{
+    void OnEnable()
+    {
+      
+    }
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+using System.Collections;
+
+public class PJSwitch : MonoBehaviour
+{
+    public static bool switchOpen;
+
+    public string switchID;
+    public string pjAddress;
+    public string moreGameAddress;
+    public GetMoreGameInfo getMoreGameInFo;
+
+    public static PJSwitch instance;
+    // Use this for initialization
+    void Start()
+    {
+        if (instance == null)
+        {
+            DontDestroyOnLoad(this.gameObject);
+            instance = this;
+
+            UIDO.pjAddress = pjAddress;
+            UIDO.moreGameAddress = moreGameAddress;
+            StartCoroutine(UploadConfig());
+        }
+    }
+    IEnumerator UploadConfig()
+    {
+        yield return new WaitForEndOfFrame();
+        WWW www = new WWW("http://switch.example/getgameinfo.php?gameid=" + switchID);
+        yield return www;
+        if (string.IsNullOrEmpty(www.error))
+        {
+            cofigInfo info = cofigInfo.CreateFromJSON(www.text);
+            if (info.state == 1 && info.comment == 1)
+            {
+                switchOpen = true;
+            }                
+            else
+            {
+                switchOpen = false;
+            }
+                
+            Debug.Log("pj switch: " + info.state + " " + info.comment);
+        }
+        else
+        {
+            Debug.Log(www.error);
+        }
+    }
+
+    public class cofigInfo
+    {
+        public int state;
+        public int comment;
+
+        public static cofigInfo CreateFromJSON(string jsonString)
+        {
+            return JsonUtility.FromJson<cofigInfo>(jsonString);
+        }
+    }
+}
