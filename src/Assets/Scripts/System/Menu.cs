@@ -12,10 +12,8 @@ public class Menu:MonoBehaviour{
     private Vector3 raw1, raw2, raw3;
     void Start()
     {
-        PlayerPrefs.SetInt("Counts", PlayerPrefs.GetInt("Counts",111111111));
-        PlayerPrefs.SetInt("ADS", 6);
+        PlayerPrefs.SetInt("Counts", PlayerPrefs.GetInt("Counts"));
 
-        SaveBuy.instance.Save("ADS");
         raw1 = L1.transform.position;
         raw2 = L2.transform.position;
         raw3 = L3.transform.position;

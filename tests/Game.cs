@@ -1,0 +1,58 @@
+// The one scene helper of the tests: each test is a new player on the example's scenes and prefabs,
+// with its own PlayerPrefs file; a level's view is a prefab built by the test and loaded by the game.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Game
+{
+    static Game()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Environment.ProcessId + ".json");
+        Engine.log = TextWriter.Null;
+    }
+
+    protected Game()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        Steps.ClearSteps();
+        GameStart.level = 1;
+        Tools.usingTool = null;
+        Scenes.Setup();
+    }
+
+    protected static void Menu()
+    {
+        Engine.LoadScene(0);
+        Engine.Wait(0.2f);
+    }
+
+    // From the menu into level 1, whose day view holds what build puts there.
+    protected static void Play(Action<Transform> build = null)
+    {
+        Scenes.Prefab("W1/W1D", go =>
+        {
+            go.AddComponent<UnityEngine.UI.Image>();
+            build?.Invoke(go.transform);
+        });
+        Menu();
+        Click("Canvas/Panel/SM/Play");
+        Engine.Wait(0.5f);
+    }
+
+    protected static GameObject Find(string path)
+    {
+        Transform t = GameObject.Find("/Canvas").transform.Find(path);
+        return t == null ? null : t.gameObject;
+    }
+
+    protected static void Click(string path)
+    {
+        Assert.True(Engine.Click(GameObject.Find("/" + path)), path);
+        Engine.Tick();
+    }
+}
