@@ -14,6 +14,7 @@ public static class Program
     public static void Main()
     {
         Engine.log = new StreamWriter(Path.Combine(Path.GetTempPath(), "Player.log")) { AutoFlush = true };
+        Engine.realTime = true;
         Scenes.Setup();
         Engine.LoadScene(0);
         Engine.Tick();

@@ -2,6 +2,8 @@
 // with its own PlayerPrefs file; a level's view is a prefab built by the test and loaded by the game.
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -9,10 +11,17 @@ using Xunit;
 
 public abstract class Game
 {
+    // The local web server, which the game reaches through http_proxy as it would the real servers.
     static Game()
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Environment.ProcessId + ".json");
         Engine.log = TextWriter.Null;
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        WebServer.Start(port, Path.Combine(AppContext.BaseDirectory, "data"));
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
     }
 
     protected Game()

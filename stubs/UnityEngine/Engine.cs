@@ -23,6 +23,8 @@ namespace UnityEngine
         public static readonly List<Exception> errors = new List<Exception>();
         public static TextWriter log = Console.Error;
         public static bool quit;
+        // Whether a frame lasts step seconds of real time, as on a player; tests run frames at once.
+        public static bool realTime;
         public static int activeScene = -1;
         // Fingers on the screen in the coming frame.
         public static int touches;
@@ -124,6 +126,8 @@ namespace UnityEngine
 
         public static void Tick()
         {
+            if (realTime)
+                Thread.Sleep(TimeSpan.FromSeconds(step));
             SynchronizationContext.SetSynchronizationContext(mainThread);
             ticking = true;
             frame++;
