@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -40,14 +41,17 @@ public abstract class Game
         Engine.Wait(0.2f);
     }
 
+    protected const string View = "Canvas/Panel/Mains/W1D/";
+
     // From the menu into level 1, whose day view holds what build puts there.
     protected static void Play(Action<Transform> build = null)
     {
-        Scenes.Prefab("W1/W1D", go =>
-        {
-            go.AddComponent<UnityEngine.UI.Image>();
-            build?.Invoke(go.transform);
-        });
+        if (build != null)
+            Scenes.Prefab("W1/W1D", go =>
+            {
+                go.AddComponent<UnityEngine.UI.Image>();
+                build(go.transform);
+            });
         Menu();
         Click("Canvas/Panel/SM/Play");
         Engine.Wait(0.5f);
@@ -63,5 +67,30 @@ public abstract class Game
     {
         Assert.True(Engine.Click(GameObject.Find("/" + path)), path);
         Engine.Tick();
+    }
+
+    protected static void Tap(string name)
+    {
+        Click(View + name);
+    }
+
+    // A new run of the player on the same prefs file, back into level 1.
+    protected static void Restart()
+    {
+        Engine.Reset();
+        Steps.ClearSteps();
+        Tools.usingTool = null;
+        Play();
+    }
+
+    // Frames with real time between them until done holds: answers from the local web server take time.
+    protected static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 500 && !done(); i++)
+        {
+            Thread.Sleep(10);
+            Engine.Tick();
+        }
+        Assert.True(done());
     }
 }

@@ -6,8 +6,6 @@ using Xunit;
 
 public class LockTests : Game
 {
-    const string View = "Canvas/Panel/Mains/W1D/";
-
     static void NumberLock(Transform view)
     {
         NumKeyDoor door = view.gameObject.AddComponent<NumKeyDoor>();
@@ -22,9 +20,9 @@ public class LockTests : Game
     public void NumberLockOpensOnTheRightDigitsAndIsSaved()
     {
         Play(NumberLock);
-        Click(View + "D0");
-        Click(View + "D1");
-        Click(View + "D1");
+        Tap("D0");
+        Tap("D1");
+        Tap("D1");
         Assert.Equal(new[] { "1", "2" }, new[] { "D0", "D1" }.Select(d => Find("Panel/Mains/W1D/" + d).GetComponent<Text>().text));
         Engine.Wait(0.5f);
         Assert.True(Find("Panel/Mains/W1D/Open").activeSelf);

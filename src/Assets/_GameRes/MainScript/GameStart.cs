@@ -12,7 +12,6 @@ public class GameStart : MonoBehaviour
     { 
         instance = this;
         PanelManager.GetInstance();
-        level = PlayerPrefs.GetInt("GameStart") > 0 ? PlayerPrefs.GetInt("GameStart") : 1;
         if (level == 1)
         {
             if (PlayerPrefs.GetString("DayNight") == "Night")
