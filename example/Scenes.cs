@@ -119,8 +119,8 @@ public static class Scenes
         Btn("Buy", menu.unLockText.transform);
 
         Transform things = Go("SomeThings", panel).transform;
-        Btn("ADS", things).gameObject.SetActive(false);
-        Btn("ReBuy", things).gameObject.SetActive(false);
+        Btn("ADS", things);
+        Btn("ReBuy", things);
         Btn("Rate", things, ui, "PJ");
         Btn("Share", things, ui, "ShowSharePanel");
         Btn("ClearData", things, ui, "ShowClearDataPanel");

@@ -28,6 +28,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
     {
         if (_instance != null)
         {
+            _instance.ShowHideADButton();
             return;
         }
         //在instance  中记录过一次，就不用再记录了。
@@ -48,6 +49,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
         initFinish = true;
         this.controller = controller;
         this.extensions = extensions;
+        ShowHideADButton();
     }
   
     private void ShowHideADButton()
@@ -185,6 +187,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
             default:
                 break;
         }
+        ShowHideADButton();
         DoRotate.HideRotate();
         return PurchaseProcessingResult.Complete;
     }
