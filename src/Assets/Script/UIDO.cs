@@ -211,8 +211,10 @@ public class UIDO : MonoBehaviour
     {
         string[] all=SaveBuy.instance.GetBuys();
         int counts = PlayerPrefs.GetInt("Counts");
+        string buys = PlayerPrefs.GetString("SaveBuy");
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("Counts",counts);
+        PlayerPrefs.SetString("SaveBuy",buys);
         Steps.ClearSteps();
         foreach (var allWant in all)
         {
