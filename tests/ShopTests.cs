@@ -173,27 +173,30 @@ public class ShopTests : Game
     }
 
     [Fact]
-    public void BoughtAdRemovalEndsInterstitialsAndBannersAndHidesTheMenusAdButton()
+    public void BoughtAdRemovalEndsInterstitialsAndBannersAndHidesTheAdButtons()
     {
         Menu();
         Assert.True(On("Canvas/Panel/SomeThings/ADS") && On("Canvas/Panel/SomeThings/ReBuy"));
         Click("Canvas/Panel/SM/ADS");
         Assert.Equal(0, PlayerPrefs.GetInt("ADS"));
-        UnityPurchasing.PayNextPurchase();
-        Click("Canvas/Panel/SM/ADS");
-        Assert.Equal(6, PlayerPrefs.GetInt("ADS"));
-        Assert.False(On("Canvas/Panel/SomeThings/ADS"));
         PlayerPrefs.SetInt("TipsG1", 6);
         Click("Canvas/Panel/SM/Play");
         Engine.Wait(0.5f);
+        Assert.Equal(1, Ads("ad video Finished"));
+        UnityPurchasing.PayNextPurchase();
+        Click("Canvas/Panel/Options/Mask/Things/ADS");
+        Assert.Equal(6, PlayerPrefs.GetInt("ADS"));
+        Assert.False(On("Canvas/Panel/Options/Mask/Things/ADS"));
         Click("Canvas/Panel/TipsButton");
         Assert.True(On(Hint + "PageText"));
-        Assert.DoesNotContain(Engine.printed, p => p.StartsWith("ad ") || p.EndsWith("shows"));
         // The menu is built anew: its ADS button stays hidden, ReBuy shows while the store is up.
         Click("Canvas/Panel/Options/Mask/Things/Menu");
         Engine.Wait(0.2f);
         Assert.False(On("Canvas/Panel/SomeThings/ADS"));
         Assert.True(On("Canvas/Panel/SomeThings/ReBuy"));
+        Click("Canvas/Panel/SM/Play");
+        Engine.Wait(0.5f);
+        Assert.Equal(1, Engine.printed.Count(p => p.StartsWith("ad ") || p.EndsWith("shows")));
         Assert.Empty(Engine.errors);
         Engine.Reset();
         Menu();
@@ -206,18 +209,21 @@ public class ShopTests : Game
         Menu();
         DoRotate.ShowRotate();
         PurchaseProcess.BuyAllTips();
-        PurchaseProcess.BuyLevelTips(1);
         Assert.False(On("Canvas/Panel/Rotating"));
-        // A level is no product the store was configured with: refused though paid; the payment goes to the coins.
+        // One level's hints are no product the store was configured with: refused though paid; the payment goes to the level.
         UnityPurchasing.PayNextPurchase();
+        PurchaseProcess.BuyLevelTips(1);
         Click("Canvas/Panel/SM/Levels");
         Click("Canvas/Panel/LC/L2/Buy");
+        Assert.Equal(0, PlayerPrefs.GetInt("TipsG1"));
+        Assert.Equal(6, PlayerPrefs.GetInt("LevelOpen2"));
+        PurchaseProcess.BuyGolds();
+        UnityPurchasing.PayNextPurchase();
         PurchaseProcess.BuyGolds();
         UnityPurchasing.PayNextPurchase();
         PurchaseProcess.BuyAllTips();
         UnityPurchasing.PayNextPurchase();
         PurchaseProcess.BuyAD();
-        Assert.Equal(0, PlayerPrefs.GetInt("LevelOpen2"));
         Assert.Equal(20, PlayerPrefs.GetInt("Counts"));
         Assert.Equal(6, PlayerPrefs.GetInt("TipsG6"));
         // No purchase reaches a store that is not initialized; restoring stops the spinner; no ReBuy.
@@ -243,7 +249,7 @@ public class ShopTests : Game
             Assert.Equal(0, PlayerPrefs.GetInt("W1Clean"));
             Assert.Equal(40, PlayerPrefs.GetInt("Counts"));
             Assert.Equal(6, PlayerPrefs.GetInt("TipsG1"));
-            Assert.Equal(6, PlayerPrefs.GetInt("ADS"));
+            Assert.Equal(6, PlayerPrefs.GetInt("ADS") & PlayerPrefs.GetInt("LevelOpen2"));
             Menu();
         }
         Assert.Empty(Engine.errors);

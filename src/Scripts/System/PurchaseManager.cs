@@ -40,6 +40,8 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
         builder.AddProduct("dream_ads", ProductType.NonConsumable);
         builder.AddProduct("dream_alltips", ProductType.NonConsumable);
         builder.AddProduct("dream_coins20", ProductType.Consumable);
+        builder.AddProduct("mishi18_guo_unlock", ProductType.NonConsumable);
+        builder.AddProduct("room_18_unlock3", ProductType.NonConsumable);
         //  初始化我们的内购
         UnityPurchasing.Initialize(this, builder);
     }
@@ -95,7 +97,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
                 }
             }
         }
-        else if(level == 2)
+        else if(level == 1)
         {
             GameObject MM = GameObject.Find("/Canvas/Panel/Options/Mask/Things/ADS");
 

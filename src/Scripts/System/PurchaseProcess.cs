@@ -126,6 +126,7 @@ public class PurchaseProcess : MonoBehaviour
     public static void PurchaseLevel(int level)
     {
         PlayerPrefs.SetInt("LevelOpen" + level, 6);
+        SaveBuy.instance.Save("LevelOpen" + level);
     }
     public static void RestoreProducts()
     {
