@@ -35,10 +35,12 @@ public abstract class Game
         Scenes.Setup();
     }
 
+    // The menu, looked at until it has read Tips.xml.
     protected static void Menu()
     {
         Engine.LoadScene(0);
         Engine.Wait(0.2f);
+        Until(() => ReadXml.tipsAll.Count > 0);
     }
 
     protected const string View = "Canvas/Panel/Mains/W1D/";

@@ -124,10 +124,8 @@ public class PuzzleTests : Game
     [Fact]
     public void ClickInOrderWithAToolShowsFailedAndKeepsItsProgress()
     {
-        Scenes.Prefab("W1/W1D", go =>
+        Play(v =>
         {
-            Transform v = go.transform;
-            go.AddComponent<Image>();
             ClickByOrder door = Scenes.Go("Order", v).AddComponent<ClickByOrder>();
             door.tars = Imgs(v, "T0", "T1", "T2");
             door.clickOrder = new[] { 2, 0 };
@@ -138,11 +136,6 @@ public class PuzzleTests : Game
             door.opens = Open(v);
             door.hides = Shut(v);
         });
-        // The player stays on the menu a moment: its ReadXml has read the tool names.
-        Menu();
-        Until(() => ReadXml.tipsAll.Count > 0);
-        Click("Canvas/Panel/SM/Play");
-        Engine.Wait(0.5f);
         Tap("T2");
         Tools.InitTool("Key", "Key", ToolType.Normal, 2, "", "");
         Click("Canvas/Panel/ToolBar/Viewport/Content/Key");

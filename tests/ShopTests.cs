@@ -10,15 +10,6 @@ public class ShopTests : Game
 {
     const string Hint = "Canvas/Panel/TipsRoot/TipsPanel/", Shop = "Canvas/Panel/ShopRoot/CreateGoldPanel/";
 
-    // Into level 1 once the menu has read Tips.xml, as a player who looks at the menu a moment.
-    static void Hints()
-    {
-        Menu();
-        Until(() => ReadXml.tipsAll.Count > 0);
-        Click("Canvas/Panel/SM/Play");
-        Engine.Wait(0.5f);
-    }
-
     static string Text(string path)
     {
         return Find(path.Substring(7)).GetComponent<Text>().text;
@@ -37,7 +28,7 @@ public class ShopTests : Game
     [Fact]
     public void AHintCostsFiveCoinsOnceAndPagesThroughTheLevel()
     {
-        Hints();
+        Play();
         PlayerPrefs.SetInt("Counts", 12);
         Click("Canvas/Panel/TipsButton");
         Assert.Equal(7, PlayerPrefs.GetInt("Counts"));
@@ -70,7 +61,7 @@ public class ShopTests : Game
     public void ABoughtLevelsHintsAreFreeAndEveryFourthCloseShowsAnInterstitial()
     {
         PlayerPrefs.SetInt("TipsG1", 6);
-        Hints();
+        Play();
         Assert.Equal(1, Ads("ad video Finished"));
         for (int i = 1; i <= 4; i++)
         {
