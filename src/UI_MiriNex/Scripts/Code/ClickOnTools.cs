@@ -82,12 +82,12 @@ public class ClickOnTools : MonoBehaviour, IPointerClickHandler
                 if (Tools.usingTool == transform)
                 {
                     child = PanelManager.GetInstance().Load("UsingThings", combineName, PanelManager.GetInstance().usingRoot);
+                    PanelManager.GetInstance().usingRoot.gameObject.SetActive(true);
+                    child.gameObject.SetActive(true);
+                    child.transform.localScale = Vector3.zero;
+                    child.transform.DOKill();//移除之前的特效
+                    child.transform.DOScale(Vector3.one, .6f).SetEase(Ease.OutSine);
                 }
-                PanelManager.GetInstance().usingRoot.gameObject.SetActive(true);
-                child.gameObject.SetActive(true);
-                child.transform.localScale = Vector3.zero;
-                child.transform.DOKill();//移除之前的特效
-                child.transform.DOScale(Vector3.one, .6f).SetEase(Ease.OutSine);
             }
         }
         //小道具
