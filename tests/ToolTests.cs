@@ -177,6 +177,8 @@ public class ToolTests : Game
         put.step_notDo = L("Plugged");
         put.onlyOnce = false;
         put.showTars = L(Img(v, "Air", false));
+        put.hideTars = L(Img(v, "Fog"));
+        put.destory = true;
     }
 
     [Fact]
@@ -223,6 +225,7 @@ public class ToolTests : Game
         Tap("Vent");
         Engine.Wait(1.5f);
         Assert.True(At("Air").activeSelf);
+        Assert.Null(At("Fog"));
         Assert.Equal(("Gem", 1), (Slot(1).name, Slot(1).GetComponent<ClickOnTools>().useTimes));
         Select("Key");
         Tap("Hole");
