@@ -79,6 +79,7 @@ public abstract class Game
     // A new run of the player on the same prefs file, back into level 1.
     protected static void Restart()
     {
+        Assert.Empty(Engine.errors);
         Engine.Reset();
         Steps.ClearSteps();
         Tools.usingTool = null;
