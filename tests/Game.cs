@@ -35,12 +35,12 @@ public abstract class Game
         Scenes.Setup();
     }
 
-    // The menu, looked at until it has read Tips.xml.
+    // The menu, looked at for 0.2 s and until it has read Tips.xml.
     protected static void Menu()
     {
+        float until = Time.time + 0.19f;
         Engine.LoadScene(0);
-        Engine.Wait(0.2f);
-        Until(() => ReadXml.tipsAll.Count > 0);
+        Until(() => Time.time > until && ReadXml.tipsAll.Count > 0);
     }
 
     protected const string View = "Canvas/Panel/Mains/W1D/";
