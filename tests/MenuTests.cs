@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -7,13 +6,6 @@ using Xunit;
 
 public class MenuTests : Game
 {
-    // The store's controller, seen from the game: what it was asked to sell (nothing is paid).
-    internal class Store : IStoreController
-    {
-        public List<string> asked = new List<string>();
-        public void InitiatePurchase(string productId) { asked.Add(productId); }
-    }
-
     [Fact]
     public void PlayStartsLevelOneInTheGameScene()
     {
@@ -27,19 +19,21 @@ public class MenuTests : Game
     public void LockedLevelAsksTheStoreAnOpenOnePlaysAndCloseGoesBack()
     {
         Menu();
-        Store store = new Store();
-        PurchaseManager.instance.controller = store;
         Click("Canvas/Panel/SM/Levels");
         Assert.False(Find("Panel/SM").activeSelf);
         Click("Canvas/Panel/LC/L2");
         Assert.True(Find("Panel/UnLockText").activeSelf);
+        UnityPurchasing.PayNextPurchase();
         Click("Canvas/Panel/UnLockText/Buy");
         Assert.False(Find("Panel/UnLockText").activeSelf);
+        Click("Canvas/Panel/LC/L3/Buy");
+        Assert.Equal(0, PlayerPrefs.GetInt("LevelOpen3"));
+        UnityPurchasing.PayNextPurchase();
         Click("Canvas/Panel/LC/L3/Buy");
         Click("Canvas/Panel/LC/L3");
         Click("Canvas/Panel/UnLockText/Close");
         Assert.False(Find("Panel/UnLockText").activeSelf);
-        Assert.Equal(new[] { PurchaseProcess.Level2ID, PurchaseProcess.Level3ID }, store.asked);
+        Assert.Equal(6, PlayerPrefs.GetInt("LevelOpen2") & PlayerPrefs.GetInt("LevelOpen3"));
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Click("Canvas/Panel/Close");
         Engine.Wait(0.5f);
@@ -47,7 +41,6 @@ public class MenuTests : Game
         Assert.False(Find("Panel/LC").activeSelf);
         Assert.False(Find("Panel/BlackBG").activeSelf);
 
-        PlayerPrefs.SetInt("LevelOpen2", 6);
         Menu();
         Assert.False(Find("Panel/LC/L2/Buy").activeSelf);
         Click("Canvas/Panel/SM/Levels");

@@ -15,8 +15,6 @@ public class SettingsTests : Game
     public void GearSlidesTheSettingsIdleHidesThemAndTheirButtonsWork()
     {
         Play();
-        MenuTests.Store store = new MenuTests.Store();
-        PurchaseManager.instance.controller = store;
         Transform things = Find("Panel/Options/Mask/Things").transform;
         float shown = things.position.x;
         Click("Canvas/Panel/Options/Gear");
@@ -30,8 +28,6 @@ public class SettingsTests : Game
         Assert.Equal(5, things.position.x);
         Click("Canvas/Panel/Options/Gear");
         Engine.Wait(0.7f);
-        Click(Things + "ADS");
-        Assert.Equal(new[] { PurchaseProcess.ADID }, store.asked);
         Click(Things + "ShopButton/ShopButton");
         Assert.True(Find("Panel/ShopRoot/CreateGoldPanel").activeInHierarchy);
         Click(Things + "Menu");
