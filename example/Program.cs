@@ -1,4 +1,5 @@
-// The example host: does what the Unity player does. It starts scene 0, then reads one command a line:
+// The example host: does what the Unity player does. It starts scene 0 and shows it, then reads one
+// command a line:
 //   click PATH | down X Y PATH | up X Y PATH | key K | wait SECONDS | screen | quit
 // Each input is one frame. The screen lists the active objects under /Canvas with their Text and the
 // sprite and alpha of their Image; OpenURL, sounds and ads are printed as they happen. Debug.Log
@@ -18,6 +19,7 @@ public static class Program
         Scenes.Setup();
         Engine.LoadScene(0);
         Engine.Tick();
+        Screen(GameObject.Find("/Canvas").transform, 0);
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
         {
