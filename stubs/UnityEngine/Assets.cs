@@ -217,8 +217,13 @@ namespace UnityEngine
         {
             for (Type t = type; t != typeof(object) && t != typeof(ValueType) && !(t.Assembly == typeof(Engine).Assembly && typeof(Object).IsAssignableFrom(t)); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly)
+                    if (Serialized(f))
                         yield return f;
+        }
+
+        internal static bool Serialized(FieldInfo f)
+        {
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly;
         }
 
         internal static bool Serializable(Type t)

@@ -651,7 +651,7 @@ namespace UnityEngine
                     continue;
                 bool engine = t.Assembly == typeof(Engine).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (engine ? withEngine : JsonUtility.Fields(t).Contains(f) && JsonUtility.Serializable(f.FieldType))
+                    if (engine ? withEngine : JsonUtility.Serialized(f) && JsonUtility.Serializable(f.FieldType))
                         f.SetValue(to, CopyValue(f.GetValue(from), f.FieldType, map, engine));
             }
         }
