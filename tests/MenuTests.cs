@@ -62,11 +62,13 @@ public class MenuTests : Game
         Assert.Equal("", PlayerPrefs.GetString("Y1"));
         Assert.False(Steps.CheckStep("Door"));
         string[] views = { "W1D", "Y2", "Y3", "Y4", "Y5", "Y3" };
+        // Past 3 s of play each level's settings slide away at once; let that end before leaving the level.
+        Engine.Wait(3);
         for (int i = 0; i < 6; i++)
         {
             Menu();
             Engine.Key(KeyCode.A + i);
-            Engine.Wait(0.1f);
+            Engine.Wait(0.7f);
             Assert.Equal(i + 1, GameStart.level);
             Assert.True(Find("Panel/Mains/" + views[i]).activeInHierarchy);
         }
