@@ -10,17 +10,9 @@ public class Language
     /// </summary>
     public static string GetEachTipsText()
     {
-        switch (Application.systemLanguage)
-        {
-            case SystemLanguage.ChineseSimplified:
-            case SystemLanguage.ChineseTraditional:
-            case SystemLanguage.Chinese:
-                return "每个提示需要5个金币，观看一次视频可获得3个金币";
-            case SystemLanguage.Japanese:
-                return "ヒント1つにつき5コイン、動画を1本見ると3コインもらえます";
-            default:
-                return "Each hint costs 5 coins. Watch a video to get 3 coins.";
-        }
+        return ByLanguage("每个提示需要5个金币，观看一次视频可获得3个金币",
+            "ヒント1つにつき5コイン、動画を1本見ると3コインもらえます",
+            "Each hint costs 5 coins. Watch a video to get 3 coins.");
     }
 
     /// <summary>
@@ -28,16 +20,26 @@ public class Language
     /// </summary>
     public static string ADNotReady()
     {
+        return ByLanguage("暂时没有可观看的视频，请稍后再试",
+            "今は見られる動画がありません。しばらくしてからもう一度お試しください",
+            "No video is ready yet. Please try again later.");
+    }
+
+    /// <summary>
+    /// 按系统语言选择文本，其他语言用英文
+    /// </summary>
+    static string ByLanguage(string chinese, string japanese, string english)
+    {
         switch (Application.systemLanguage)
         {
             case SystemLanguage.ChineseSimplified:
             case SystemLanguage.ChineseTraditional:
             case SystemLanguage.Chinese:
-                return "暂时没有可观看的视频，请稍后再试";
+                return chinese;
             case SystemLanguage.Japanese:
-                return "今は見られる動画がありません。しばらくしてからもう一度お試しください";
+                return japanese;
             default:
-                return "No video is ready yet. Please try again later.";
+                return english;
         }
     }
 }
