@@ -31,6 +31,11 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
     void Start()
     {
         remainTimes = usingToolNames.Count;
+        index = PlayerPrefs.GetInt(name + "index");
+        if (PlayerPrefs.GetInt(name + "remainTimes") != 0)
+        {
+            remainTimes = PlayerPrefs.GetInt(name + "remainTimes");
+        }
     }
 
 
@@ -50,6 +55,7 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                     return;
                 }
                 index++;
+                PlayerPrefs.SetInt(name + "index", index);
                
 
                 Tools.usingTool.GetComponent<ClickOnTools>().DecreaseUseTims();
@@ -60,10 +66,12 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                     {
                         openTars[i].GetComponent<UnityEngine.UI.Image>().DOFade(1, fadeTime);
                     }
+                    GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(openTars[i].transform));
                 }
                 if (closeTars.Count > i)
                 {
                     Destroy(closeTars[i]);
+                    GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(closeTars[i].transform));
                 }
 
                 if (!string.IsNullOrEmpty(sceneName))
@@ -71,13 +79,16 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                     if (openTarsPaths.Count > i)
                     {
                         PanelManager.mainRoot.Find(sceneName + "/" + openTarsPaths[i]).gameObject.SetActive(true);
+                        GameSave.instance.SaveOpenPath("Mains/" + sceneName + "/" + openTarsPaths[i]);
                     }
                     if (closeTarsPaths.Count > i)
                     {
                         Destroy(PanelManager.mainRoot.Find(sceneName + "/" + closeTarsPaths[i]).gameObject);
+                        GameSave.instance.SaveDeletePath("Mains/" + sceneName + "/" + closeTarsPaths[i]);
                     }
                 }
                 remainTimes--;
+                PlayerPrefs.SetInt(name + "remainTimes", remainTimes);
                 if (remainTimes >= 1)
                 {
                     break;
@@ -91,6 +102,7 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                     for (int j = 0; j < finalOpenTars.Count; j++)
                     {
                         finalOpenTars[j].SetActive(true);
+                        GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(finalOpenTars[j].transform));
                     }
                 }
                 if (finalCloseTars.Count > 0)
@@ -98,6 +110,7 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                     for (int j = 0; j < finalCloseTars.Count; j++)
                     {
                         Destroy(finalCloseTars[j]);
+                        GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(finalCloseTars[j].transform));
                     }
                 }
 
@@ -108,6 +121,7 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                         for (int j = 0; j < finalOpenTarsPaths.Count; j++)
                         {
                             PanelManager.mainRoot.Find(sceneName + "/" + finalOpenTarsPaths[j]).gameObject.SetActive(true);
+                            GameSave.instance.SaveOpenPath("Mains/" + sceneName + "/" + finalOpenTarsPaths[j]);
                         }
                     }
                     if (finalCloseTarsPaths.Count > 0)
@@ -115,11 +129,13 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                         for (int j = 0; j < finalCloseTarsPaths.Count; j++)
                         {
                             Destroy(PanelManager.mainRoot.Find(sceneName + "/" + finalCloseTarsPaths[j]).gameObject);
+                            GameSave.instance.SaveDeletePath("Mains/" + sceneName + "/" + finalCloseTarsPaths[j]);
                         }
                     }
                 }
 
                 Destroy(gameObject);
+                GameSave.instance.SaveDeletePath(transform);
 
                 break;
             }

@@ -45,9 +45,9 @@ public abstract class EffectViews : Game, IDisposable
       Click("Canvas/Panel/" + view + n);
   }
 
-  protected static void Use(string tool)
+  protected static void Use(string tool, int times = 1)
   {
-    Tools.InitTool(tool, tool, ToolType.Normal, 1, "", "");
+    Tools.InitTool(tool, tool, ToolType.Normal, times, "", "");
     Click("Canvas/Panel/ToolBar/Viewport/Content/" + tool);
   }
 }
@@ -192,7 +192,7 @@ public class EffectTests : EffectViews
     Engine.Wait(0.5f);
     Is("~Stain +Clean ~Dirt");
     Assert.True(Steps.CheckStep("Wiped"));
-    Saved("W1D/Flower", "W1D/Stain", "W1D/Clean", "W1D/Dirt");
+    Saved("W1D/Flower", "W1D/Fruit", "W1D/Stain", "W1D/Clean", "W1D/Dirt");
     Assert.Equal(new[] { "sound Puff at 1", "sound Wipe at 1" }, Engine.printed.Where(l => l.Contains("Puff") || l.Contains("Wipe")));
   }
 

@@ -164,10 +164,18 @@ public class LevelTests : Game
         Image vague = Find("Panel/Secondary/VagueMain").GetComponent<Image>();
         Assert.True(vague.gameObject.activeSelf);
         Assert.Equal(("Room", 1f), (vague.sprite.texture.name, vague.color.a));
+        // Leaving by a route that destroys the close-ups fades the backdrop away but keeps it for the next zoom and Back.
         Click("Canvas/Panel/Secondary/Desk/Leave");
         Engine.Wait(0.5f);
         Assert.Null(Find("Panel/Secondary/Desk"));
+        Assert.False(Find("Panel/Secondary/VagueMain").activeSelf);
         Assert.False(Find("Panel/BackToMain").activeSelf);
+        Tap("Blur");
+        Engine.Wait(1);
+        Assert.True(Find("Panel/Secondary/VagueMain").activeSelf);
+        Click("Canvas/Panel/BackToMain");
+        Engine.Wait(0.5f);
+        Assert.False(Find("Panel/Secondary/VagueMain").activeSelf);
 
         Tap("Desk");
         Engine.Wait(0.5f);
@@ -175,7 +183,7 @@ public class LevelTests : Game
         Engine.Wait(0.5f);
         Assert.Null(Find("Panel/Mains/W1D"));
         Assert.True(Find("Panel/Mains/W1N").activeSelf);
-        Assert.Null(Find("Panel/Secondary/Desk"));
+        Assert.False(Find("Panel/Secondary/Desk").activeSelf);
         Assert.False(Find("Panel/BackToMain").activeSelf);
         Assert.Empty(Engine.errors);
     }

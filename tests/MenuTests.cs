@@ -21,19 +21,14 @@ public class MenuTests : Game
         Menu();
         Click("Canvas/Panel/SM/Levels");
         Assert.False(Find("Panel/SM").activeSelf);
-        Click("Canvas/Panel/LC/L2");
-        Assert.True(Find("Panel/UnLockText").activeSelf);
-        UnityPurchasing.PayNextPurchase();
-        Click("Canvas/Panel/UnLockText/Buy");
+        Click("Canvas/Panel/LC/L3");
+        Click("Canvas/Panel/UnLockText/Close");
         Assert.False(Find("Panel/UnLockText").activeSelf);
         Click("Canvas/Panel/LC/L3/Buy");
         Assert.Equal(0, PlayerPrefs.GetInt("LevelOpen3"));
         UnityPurchasing.PayNextPurchase();
         Click("Canvas/Panel/LC/L3/Buy");
-        Click("Canvas/Panel/LC/L3");
-        Click("Canvas/Panel/UnLockText/Close");
-        Assert.False(Find("Panel/UnLockText").activeSelf);
-        Assert.Equal(6, PlayerPrefs.GetInt("LevelOpen2") & PlayerPrefs.GetInt("LevelOpen3"));
+        Assert.False(Find("Panel/LC/L3/Buy").activeSelf);
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Click("Canvas/Panel/Close");
         Engine.Wait(0.5f);
@@ -41,9 +36,15 @@ public class MenuTests : Game
         Assert.False(Find("Panel/LC").activeSelf);
         Assert.False(Find("Panel/BlackBG").activeSelf);
 
-        Menu();
-        Assert.False(Find("Panel/LC/L2/Buy").activeSelf);
+        // A level bought opens at once on the menu that is showing.
         Click("Canvas/Panel/SM/Levels");
+        Click("Canvas/Panel/LC/L2");
+        Assert.True(Find("Panel/UnLockText").activeSelf);
+        UnityPurchasing.PayNextPurchase();
+        Click("Canvas/Panel/UnLockText/Buy");
+        Assert.False(Find("Panel/UnLockText").activeSelf);
+        Assert.False(Find("Panel/LC/L2/Buy").activeSelf);
+        Assert.Equal(6, PlayerPrefs.GetInt("LevelOpen2") & PlayerPrefs.GetInt("LevelOpen3"));
         Click("Canvas/Panel/LC/L2");
         Engine.Wait(0.5f);
         Assert.Equal(2, GameStart.level);

@@ -137,7 +137,7 @@ public class PuzzleTests : Game
             door.hides = Shut(v);
         });
         Tap("T2");
-        Tools.InitTool("Key", "Key", ToolType.Normal, 2, "", "");
+        Tools.InitTool("Key", "Key", ToolType.Normal, 3, "", "");
         Click("Canvas/Panel/ToolBar/Viewport/Content/Key");
         Tap("T0");
         Engine.Wait(0.5f);
@@ -148,10 +148,12 @@ public class PuzzleTests : Game
         Engine.Wait(0.5f);
         Assert.True(F("Right").activeSelf);
         Assert.False(F("Dust").activeSelf);
-        Assert.Null(Find("Panel/ToolBar/Viewport/Content/Key"));
         Assert.Equal(1, PlayerPrefs.GetInt("Order"));
-        Assert.Empty(Engine.errors);
-        Restart();
+        for (int run = 0; run < 2; run++)
+        {
+            Assert.Equal(1, Find("Panel/ToolBar/Viewport/Content/Key").GetComponent<ClickOnTools>().useTimes);
+            Restart();
+        }
         Assert.True(F("Right").activeSelf);
         Assert.False(F("Dust").activeSelf);
         Tap("T0");

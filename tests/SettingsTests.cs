@@ -90,8 +90,10 @@ public class SettingsTests : Game
         Restart();
         Tap("Door");
         Tap("Escape/Texts/Next");
-        Engine.Tick();
+        Engine.Wait(4);
         Assert.Equal(2, GameStart.level);
+        Assert.Equal(6, PlayerPrefs.GetInt("Level1"));
+        Assert.Equal(5, Find("Panel/Options/Mask/Things").transform.position.x);
         Click("Canvas/Panel/Mains/Y2/Next");
         Engine.Tick();
         Assert.Equal(6, PlayerPrefs.GetInt("Level2"));

@@ -27,6 +27,7 @@ public class StoryTests : EffectViews
       var g = On<AngryGirl>("Girl", c.tar);
       g.eyeLight1 = G("Eye1", c.tar, false).transform;
       g.eyeLight2 = G("Eye2", c.tar, false).transform;
+      g.eyeLight2.GetComponent<Image>().color = new Color(1, 0, 0);
       foreach (string w in "ToW1D ToW3D ToW1N ToW3N".Split(' '))
         G(w, t, w[4] == 'D');
     });
@@ -35,7 +36,7 @@ public class StoryTests : EffectViews
     Taps("Mains/Top/Day/", "Paint");
     Engine.Wait(0.5f);
     Is("-Day/Out", "Mains/Top/");
-    Use("画笔");
+    Use("画笔", 2);
     Taps("Mains/Top/Day/", "Paint");
     Engine.Wait(0.5f);
     Is("+Day/Pen +Day/Out +ToW1N +ToW3N -ToW1D -ToW3D", "Mains/Top/");
@@ -43,6 +44,8 @@ public class StoryTests : EffectViews
     Is("-Day +Night -Day/Pen -Day/Out +Night/Eye1", "Mains/Top/");
     Engine.Wait(1.3f);
     Assert.Equal(3, Find("Panel/Mains/Top/Night/Eye2").transform.localScale.x, 2);
+    Color eye = Find("Panel/Mains/Top/Night/Eye2").GetComponent<Image>().color;
+    Assert.Equal((1f, 0f, 0f), (eye.r, eye.g, eye.b));
     Is("+AngryGirlLightMask(Clone)", "Mains/");
     Engine.Wait(1);
     Is("~Top +W1N", "Mains/");
@@ -50,6 +53,7 @@ public class StoryTests : EffectViews
     Assert.Empty(Engine.errors);
     Restart();
     Is("+W1N", "Mains/");
+    Assert.Equal(1, Find("Panel/ToolBar/Viewport/Content/画笔").GetComponent<ClickOnTools>().useTimes);
   }
 
   [Fact]
@@ -146,5 +150,8 @@ public class StoryTests : EffectViews
     Tap("Tree");
     Engine.Wait(1.3f);
     Assert.Equal(new Vector3(2, -3, 0), V("Gem").transform.position);
+    Use("木材");
+    Tap("Tree");
+    Assert.Equal("T0", V("Tree").GetComponent<Image>().sprite.texture.name);
   }
 }

@@ -243,7 +243,7 @@ public class ToolTests : Game
     }
 
     [Fact]
-    public void SeveralToolsOpenOneTargetInTurn()
+    public void SeveralToolsOpenOneTargetInTurnAndKeepItAcrossARestart()
     {
         PlayPicked(v =>
         {
@@ -254,18 +254,26 @@ public class ToolTests : Game
         Select("Key");
         Tap("Chest");
         Engine.Wait(0.2f);
-        Assert.True(At("ChestIn0").activeSelf);
-        Assert.Null(At("ChestHole0"));
         Assert.Equal(("Tool", 0), (Slot(0).name, Slot(0).childCount));
-        Assert.False(At("ChestOpen").activeSelf);
+        for (int run = 0; run < 2; run++)
+        {
+            Assert.True(At("ChestIn0").activeSelf);
+            Assert.Null(At("ChestHole0"));
+            Assert.False(At("ChestOpen").activeSelf);
+            RestartPicked();
+        }
         Select("Gem");
         Tap("Chest");
         Engine.Wait(0.2f);
-        Assert.True(At("ChestIn1").activeSelf);
-        Assert.True(At("ChestOpen").activeSelf);
-        Assert.Null(At("ChestShut"));
-        Assert.Null(At("Chest"));
-        Assert.True(Steps.CheckStep("ChestOpen"));
+        for (int run = 0; run < 2; run++)
+        {
+            Assert.True(At("ChestIn1").activeSelf);
+            Assert.True(At("ChestOpen").activeSelf);
+            Assert.Null(At("ChestShut"));
+            Assert.Null(At("Chest"));
+            Assert.True(Steps.CheckStep("ChestOpen"));
+            RestartPicked();
+        }
         Assert.Empty(Engine.errors);
     }
 
@@ -289,6 +297,8 @@ public class ToolTests : Game
         Assert.Equal(1, Slot(3).GetComponent<ClickOnTools>().useTimes);
         Select("Clock");
         Tap("Chest");
+        Engine.Wait(0.2f);
+        RestartPicked();
         Select("Clock");
         Tap("Chest");
         Engine.Wait(0.2f);
@@ -307,6 +317,8 @@ public class ToolTests : Game
             PutPicsWithTools c = Img(v, "Frame").AddComponent<PutPicsWithTools>();
             c.usingToolNames = L("Key", "Gem");
             c.openTars = L(Img(v, "KeyIn", false), Img(v, "GemIn", false));
+            c.closeTars = L(Img(v, "KeyHole"));
+            c.NotFade = true;
             c.finalOpenTars = L(Img(v, "Open", false));
             c.finalCloseTars = L(Img(v, "Shut"));
             c.step_Add = "Framed";
@@ -316,6 +328,7 @@ public class ToolTests : Game
         Engine.Wait(0.2f);
         RestartPicked();
         Assert.True(At("KeyIn").activeSelf);
+        Assert.Null(At("KeyHole"));
         Assert.False(At("Open").activeSelf);
         Select("Gem");
         Tap("Frame");

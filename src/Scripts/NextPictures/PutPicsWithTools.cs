@@ -58,11 +58,14 @@ public class PutPicsWithTools : MonoBehaviour, IPointerClickHandler
                     if (!NotFade)
                     {
                         openTars[i].GetComponent<Image>().DOFade(1, fadeTime);
-                        GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(openTars[i].transform));
                     }
+                    GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(openTars[i].transform));
                 }
                 if (closeTars.Count > i)
+                {
                     Destroy(closeTars[i]);
+                    GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(closeTars[i].transform));
+                }
 
                 if (!string.IsNullOrEmpty(sceneName))
                 {

@@ -127,6 +127,13 @@ public class PurchaseProcess : MonoBehaviour
     {
         PlayerPrefs.SetInt("LevelOpen" + level, 6);
         SaveBuy.instance.Save("LevelOpen" + level);
+        if (Menu.instance != null)
+        {
+            if (level == 2)
+                Menu.instance.UnlockLevel2();
+            else if (level == 3)
+                Menu.instance.UnlockLevel3();
+        }
     }
     public static void RestoreProducts()
     {

@@ -97,7 +97,8 @@ public class PanelManager : MonoBehaviour
                 if (tr.gameObject.activeInHierarchy)
                 {
                     FadeTrs_Hide(tr, false);
-                    GetInstance().StartCoroutine(GetInstance().DestoryObj(tr.gameObject, .4f));
+                    if (i > 0)
+                        GetInstance().StartCoroutine(GetInstance().DestoryObj(tr.gameObject, .4f));
                 }
             }
             instance.BackToMain.SetActive(false);

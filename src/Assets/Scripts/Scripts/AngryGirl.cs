@@ -21,7 +21,7 @@ public class AngryGirl : MonoBehaviour
         Image l1 = eyeLight1.GetComponent<Image>();
         Image l2 = eyeLight2.GetComponent<Image>();
         l1.color = new Color(l1.color.r, l1.color.g, l1.color.b, 0);
-        l2.color = new Color(l1.color.r, l1.color.g, l1.color.b, 0);
+        l2.color = new Color(l2.color.r, l2.color.g, l2.color.b, 0);
         l1.gameObject.SetActive(true);
         l2.gameObject.SetActive(true);
         l1.DOFade(1, 0.4f).SetLoops(4, LoopType.Yoyo);

@@ -58,6 +58,7 @@ public class ChangeDayNight : MonoBehaviour, IPointerClickHandler
             ChangeToDay();
         else
             ChangeToNight();
+        GameSave.instance.SaveTools();
     }
 
     private void ChangeToDay()

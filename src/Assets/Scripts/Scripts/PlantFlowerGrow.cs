@@ -23,7 +23,11 @@ public class PlantFlowerGrow : MonoBehaviour
                         Destroy(gameObject);
                     }
                 });
-                if (autoShow != null) autoShow.SetActive(true);
+                if (autoShow != null)
+                {
+                    autoShow.SetActive(true);
+                    GameSave.instance.SaveOpenPath(autoShow.transform);
+                }
             });
     }
 }

@@ -25,8 +25,7 @@ public class EscapeEnable : MonoBehaviour
 			UIDO uido = ts.gameObject.AddComponent<UIDO>();
 			uido.GetComponent<Button>().onClick.AddListener(() =>
 			{
-				GameStart.level++;
-				SceneManager.LoadScene(1);
+				uido.NextLevel();
 			});
 		}
 		PlayerPrefs.SetInt("LevelOpen" + (GameStart.level + 1), 6);

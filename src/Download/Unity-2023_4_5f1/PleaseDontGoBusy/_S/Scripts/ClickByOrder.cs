@@ -40,7 +40,7 @@ public class ClickByOrder : MonoBehaviour
 
             if (useToolName[finishCount] != string.Empty && Tools.GetUsingName() != useToolName[finishCount])
                 return;
-            Tools.UseTool(tr, 0.1f, () => DoSteps(i));            
+            Tools.UseTool(tr, 0.1f, () => { DoSteps(i); GameSave.instance.SaveTools(); });            
         }
         else
             DoSteps(i);
