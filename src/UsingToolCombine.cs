@@ -66,12 +66,12 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                     {
                         openTars[i].GetComponent<UnityEngine.UI.Image>().DOFade(1, fadeTime);
                     }
-                    GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(openTars[i].transform));
+                    GameSave.instance.SaveOpenPath(openTars[i].transform);
                 }
                 if (closeTars.Count > i)
                 {
                     Destroy(closeTars[i]);
-                    GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(closeTars[i].transform));
+                    GameSave.instance.SaveDeletePath(closeTars[i].transform);
                 }
 
                 if (!string.IsNullOrEmpty(sceneName))
@@ -102,7 +102,7 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                     for (int j = 0; j < finalOpenTars.Count; j++)
                     {
                         finalOpenTars[j].SetActive(true);
-                        GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(finalOpenTars[j].transform));
+                        GameSave.instance.SaveOpenPath(finalOpenTars[j].transform);
                     }
                 }
                 if (finalCloseTars.Count > 0)
@@ -110,7 +110,7 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
                     for (int j = 0; j < finalCloseTars.Count; j++)
                     {
                         Destroy(finalCloseTars[j]);
-                        GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(finalCloseTars[j].transform));
+                        GameSave.instance.SaveDeletePath(finalCloseTars[j].transform);
                     }
                 }
 

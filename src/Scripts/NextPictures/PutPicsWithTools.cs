@@ -64,7 +64,7 @@ public class PutPicsWithTools : MonoBehaviour, IPointerClickHandler
                 if (closeTars.Count > i)
                 {
                     Destroy(closeTars[i]);
-                    GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(closeTars[i].transform));
+                    GameSave.instance.SaveDeletePath(closeTars[i].transform);
                 }
 
                 if (!string.IsNullOrEmpty(sceneName))
