@@ -12,6 +12,8 @@ using UnityEngine.UI;
 
 public static class Program
 {
+    const string Usage = "commands: click PATH | down X Y PATH | up X Y PATH | key K | wait SECONDS | screen | quit";
+
     public static void Main()
     {
         Engine.log = new StreamWriter(Path.Combine(Path.GetTempPath(), "Player.log")) { AutoFlush = true };
@@ -26,32 +28,39 @@ public static class Program
             string[] w = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0)
                 continue;
-            switch (w[0])
+            try
             {
-                case "click":
-                    Input(Target(w[1]), go => Engine.Click(go));
-                    break;
-                case "down":
-                case "up":
-                    Vector2 at = new Vector2(Num(w[1]), Num(w[2]));
-                    Input(Target(w[3]), go => w[0] == "down" ? Engine.PointerDown(go, at) : Engine.PointerUp(go, at));
-                    break;
-                case "key":
-                    Engine.Key(Enum.Parse<KeyCode>(w[1], true));
-                    Engine.Tick();
-                    break;
-                case "wait":
-                    Engine.Wait(Num(w[1]));
-                    break;
-                case "screen":
-                    Screen(GameObject.Find("/Canvas").transform, 0);
-                    break;
-                case "quit":
-                    Engine.quit = true;
-                    break;
-                default:
-                    Console.WriteLine("commands: click PATH | down X Y PATH | up X Y PATH | key K | wait SECONDS | screen | quit");
-                    break;
+                switch (w[0])
+                {
+                    case "click":
+                        Input(Target(w[1]), go => Engine.Click(go));
+                        break;
+                    case "down":
+                    case "up":
+                        Vector2 at = new Vector2(Num(w[1]), Num(w[2]));
+                        Input(Target(w[3]), go => w[0] == "down" ? Engine.PointerDown(go, at) : Engine.PointerUp(go, at));
+                        break;
+                    case "key":
+                        Engine.Key(Enum.Parse<KeyCode>(w[1], true));
+                        Engine.Tick();
+                        break;
+                    case "wait":
+                        Engine.Wait(Num(w[1]));
+                        break;
+                    case "screen":
+                        Screen(GameObject.Find("/Canvas").transform, 0);
+                        break;
+                    case "quit":
+                        Engine.quit = true;
+                        break;
+                    default:
+                        Console.WriteLine(Usage);
+                        break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+            {
+                Console.WriteLine(Usage);
             }
         }
     }

@@ -301,7 +301,7 @@ public static class Scenes
             Btn("BuyLevelTips", you);
             Btn("BuyAllTips", you);
         });
-        foreach (string view in new[] { "W1/W1D", "W1/W1N", "W1/WW1D", "W1/WW1N", "Y2/Y2", "Y3/Y3", "Y4/Y4", "Y5/Y5", "Y7/Y7", "W1/Curtain1", "W1/Curtain2", "W4/AngryGirlLightMask" })
+        foreach (string view in new[] { "W1/W1D", "W1/W1N", "W1/WW1D", "W1/WW1N", "Y2/Y2", "Y3/Y3", "Y4/Y4", "Y5/Y5", "Y6/Y6", "Y7/Y7", "W1/Curtain1", "W1/Curtain2", "W4/AngryGirlLightMask" })
             Prefab(view, go => go.AddComponent<Image>());
     }
 }

@@ -68,7 +68,7 @@ public class RotateKeyDoor : MonoBehaviour
         }
         for (int i = 0; i < a.Length; i++)
         {
-            if (Mathf.Abs(a[i] - b[i]) > x && Mathf.Abs(a[i] - b[i]) < 360)
+            if (Mathf.Abs(a[i] - b[i]) > x && Mathf.Abs(a[i] - b[i]) < 360 - x)
             {
                 return false;
             }

@@ -27,14 +27,14 @@ public class Shake : MonoBehaviour
                 transform.DOScale(total, Random.Range(duration * 0.8f, duration * 1.2f)).SetLoops(times);
                 return;
             }
-            transform.DOScaleX(total, duration).SetLoops(times);
+            transform.DOScale(total, duration).SetLoops(times);
             return;
         }
         if (shakeX && !shakeY)
         {
             if (randomDuration)
             {
-                transform.DOScale(XS, Random.Range(duration * 0.8f, duration * 1.2f)).SetLoops(times);
+                transform.DOScaleX(XS, Random.Range(duration * 0.8f, duration * 1.2f)).SetLoops(times);
                 return;
             }
             transform.DOScaleX(XS, duration).SetLoops(times);
@@ -44,7 +44,7 @@ public class Shake : MonoBehaviour
         {
             if (randomDuration)
             {
-                transform.DOScale(YS, Random.Range(duration * 0.8f, duration * 1.2f)).SetLoops(times);
+                transform.DOScaleY(YS, Random.Range(duration * 0.8f, duration * 1.2f)).SetLoops(times);
                 return;
             }
             transform.DOScaleY(YS, duration).SetLoops(times);

@@ -54,10 +54,11 @@ public class ShowAndHide : MonoBehaviour
         {
             foreach (var item in openTargets)
             {
-                if (item != null)
+                if (item == null)
                 {
-                    item.SetActive(true);
+                    continue;
                 }
+                item.SetActive(true);
 
                 GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(item.transform));
                 //执行后续的动画
@@ -96,7 +97,10 @@ public class ShowAndHide : MonoBehaviour
                             foreach (var item in mgs)
                             {
                                 item.raycastTarget = false;
-                                item.DOFade(0, 0.2f);
+                                item.DOFade(0, 0.2f).OnKill(() =>
+                                {
+                                    Destroy(go);
+                                });
                             }
                         }
                     }
@@ -108,7 +112,8 @@ public class ShowAndHide : MonoBehaviour
                             {
                                 foreach (var item in openTargets)
                                 {
-                                    item.SetActive(true);
+                                    if (item != null)
+                                        item.SetActive(true);
                                 }
                             }
                             Destroy(go);

@@ -26,14 +26,17 @@ public class ShowByLanguage : MonoBehaviour
             case SystemLanguage.ChineseTraditional:
             case SystemLanguage.Chinese:
                 {
-                    chinese.SetActive(true);
+                    if (chinese != null)
+                        chinese.SetActive(true);
                     break;
                 }
             case SystemLanguage.Japanese:
-                japanese.SetActive(true);
+                if (japanese != null)
+                    japanese.SetActive(true);
                 break;
             default:
-                english.SetActive(true);
+                if (english != null)
+                    english.SetActive(true);
                 break;
         }
     }

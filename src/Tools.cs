@@ -161,8 +161,11 @@ public class Tools : MonoBehaviour
                 if (toolUsing.GetComponent<ClickOnTools>().useTimes < 1)
                 {
                     Destroy(tr.gameObject);
-                    UnactiveToolsIma();
-                    usingTool = null;
+                    if (usingTool == toolUsing)
+                    {
+                        UnactiveToolsIma();
+                        usingTool = null;
+                    }
                 }
                 else
                 {

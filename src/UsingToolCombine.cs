@@ -50,7 +50,7 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
             
             if (string.Equals(Tools.GetUsingName(), usingToolNames[i]))
             {
-                if (openTars[i].activeInHierarchy)
+                if (openTars.Count > i && openTars[i].activeInHierarchy)
                 {
                     return;
                 }

@@ -151,6 +151,7 @@ public class EffectTests : EffectViews
       s = Scenes.Txt("Smoke", view).gameObject.AddComponent<DisappearSeconds>();
       s.DisappearByMyself = s.IsText = true;
       s.IsDestory = false;
+      s.DisappearMyselfTime = 1;
       s.ac = new AudioClip { name = "Puff" };
       On<ShowDialogue>("Bubble", view).show = G("Talk", view, false);
       On<PlantFlowerGrow>("Flower", view).autoShow = G("Fruit", view, false);

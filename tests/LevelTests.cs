@@ -243,6 +243,7 @@ public class LevelTests : Game
             door = Door(v, "D1", "Bright", "Dark");
             door.doFade = false;
             door.doscale = true;
+            door.OpenTargets.Insert(0, null);
         });
         Tap("Key");
         Engine.Wait(1);

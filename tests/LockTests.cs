@@ -243,8 +243,9 @@ public class LockTests : Game
         {
             RotateKeyDoor door = Scenes.Go("Dials", v).AddComponent<RotateKeyDoor>();
             door.rotateAngle = 90;
-            door.gos = new List<GameObject> { Dial("A", v, 0), Dial("B", v, 180) };
-            door.correctKeys = new float[] { 90, 360 };
+            // C sits within a degree of its key, below 360.
+            door.gos = new List<GameObject> { Dial("A", v, 0), Dial("B", v, 180), Dial("C", v, -0.5f) };
+            door.correctKeys = new float[] { 90, 360, 0 };
             door.OpenTars = Open(v);
             door.CloseTars = Shut(v);
         });

@@ -62,7 +62,7 @@ public class MenuTests : Game
         Engine.Tick();
         Assert.Equal("", PlayerPrefs.GetString("Y1"));
         Assert.False(Steps.CheckStep("Door"));
-        string[] views = { "W1D", "Y2", "Y3", "Y4", "Y5", "Y3" };
+        string[] views = { "W1D", "Y2", "Y3", "Y4", "Y5", "Y6" };
         // Past 3 s of play each level's settings slide away at once; let that end before leaving the level.
         Engine.Wait(3);
         for (int i = 0; i < 6; i++)

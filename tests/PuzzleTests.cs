@@ -188,24 +188,22 @@ public class PuzzleTests : Game
             RadioCheck check = v.gameObject.AddComponent<RadioCheck>();
             check.fathers = Imgs(v, "R0", "R1");
             check.fathers.ForEach(r => Imgs(r.transform, "A", "B").ForEach(l => l.SetActive(false)));
-            // Radio.activeCount, which correctKey matches, is the count lit before the radio's last click.
             check.correctKey = new[] { 1, 2 };
             check.openTars = Open(v);
             check.closeTars = Shut(v);
         });
         string lit = "";
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 5; i++)
         {
             Tap("R1");
             lit += Lit("R1");
         }
-        Assert.Equal("120", lit);
-        Tap("R0");
+        Assert.Equal("12012", lit);
         Closed();
         Tap("R0");
         Opened();
         Tap("R0");
-        Assert.Equal(2, Lit("R0"));
+        Assert.Equal(1, Lit("R0"));
     }
 
     [Fact]

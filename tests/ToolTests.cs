@@ -286,6 +286,7 @@ public class ToolTests : Game
                 Tool(v, name).useTimes = 2;
             Combine(v, "Chest", "Clock", "Clock").SameTool = true;
             Combine(v, "Box", "Map", "Map");
+            Combine(v, "Bag", "Ruby", "Letter").openTars.RemoveAt(1);
         });
         Select("Gem");
         Tap("Chest");
@@ -295,6 +296,12 @@ public class ToolTests : Game
         Select("Map");
         Tap("Box");
         Assert.Equal(1, Slot(3).GetComponent<ClickOnTools>().useTimes);
+        Select("Ruby");
+        Tap("Bag");
+        Select("Letter");
+        Tap("Bag");
+        Engine.Wait(0.2f);
+        Assert.True(At("BagOpen").activeSelf);
         Select("Clock");
         Tap("Chest");
         Engine.Wait(0.2f);

@@ -27,6 +27,7 @@ public class VolumeSet : MonoBehaviour {
     }
     private void ChangeVolume(float value)
     {
+        SetsAudiosource();
         audiosource.volume = value;
     }
 }

@@ -161,7 +161,6 @@ public class MoveToOpen : MonoBehaviour {
 
     private void FinishTrans()
     {
-        SoundsManager.PlaySound_OpenDoor();
         if (stepsNeeds.Count > 0)
         {
             if (Steps.CheckStep(stepsNeeds) == false)
@@ -169,6 +168,7 @@ public class MoveToOpen : MonoBehaviour {
                 return;
             }
         }
+        SoundsManager.PlaySound_OpenDoor();
         
         for (int i = 0; i < moveTars.Count; i++)
         {

@@ -30,6 +30,7 @@ public class ReadXml : MonoBehaviour
         WWW www = new WWW(filepath);
         yield return www;
         xmlDoc.LoadXml(www.text);
+        www.Dispose();
 
         XmlNodeList node = null;
         foreach (XmlNode sheet in xmlDoc.LastChild.ChildNodes)

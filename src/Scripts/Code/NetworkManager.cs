@@ -31,12 +31,15 @@ public class NetworkManager
             else
             {
                 //通过获取spring timestamp获取网络时间
-                WWW www = await Task.Factory.StartNew(() => new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1"));
+                WWW www = new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+                while (!www.isDone)
+                    await Task.Yield();
                 string srt = www.text.Substring(2);
                 www.Dispose();
                 DateTime dt2 = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
                 dt = dt2.AddMilliseconds(Convert.ToDouble(srt));
             }
+            response.Close();
         }
         catch (Exception)
         {
@@ -62,10 +65,12 @@ public class NetworkManager
                 StreamReader str = new StreamReader(response.GetResponseStream());
                 string strTimeInfo = str.ReadToEnd();
                 str.Close();
+                response.Close();
                 return strTimeInfo;
             }
             else
             {
+                response.Close();
                 return string.Empty;
             }
         }
@@ -92,6 +97,7 @@ public class NetworkManager
                 StreamReader str = new StreamReader(response.GetResponseStream());
                 string strTimeInfo = str.ReadToEnd();
                 str.Close();
+                response.Close();
                 XmlDocument xml = new XmlDocument();
                 xml.XmlResolver = null;
                 xml.LoadXml(strTimeInfo);
@@ -100,6 +106,7 @@ public class NetworkManager
             }
             else
             {
+                response.Close();
                 return string.Empty;
             }
         }

@@ -13,9 +13,9 @@ public class RollBack : MonoBehaviour, IPointerClickHandler
     {
         if (finish)
             return;
+        finish = true;
         transform.DOScaleX(0, .4f).OnComplete(() =>
         {
-            finish = true;
             open.SetActive(true);
             Destroy(close);
             changeObj.SetActive(true);

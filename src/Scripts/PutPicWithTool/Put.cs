@@ -316,7 +316,10 @@ public class Put : MonoBehaviour, IPointerClickHandler
                                     {
                                         foreach (var item in hideTars)
                                         {
-                                            Destroy(item);
+                                            if (destory)
+                                                Destroy(item);
+                                            else
+                                                item.SetActive(false);
                                         }
                                     }
                                 });

@@ -36,6 +36,7 @@ public class Radio : MonoBehaviour, IPointerClickHandler
                 transform.GetChild(i).gameObject.SetActive(true);
             }
         }
+        activeCount = (activeCount + 1) % (transform.childCount + 1);
 
         check.CheckIfCorrect();
     }

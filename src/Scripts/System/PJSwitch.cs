@@ -47,6 +47,7 @@ public class PJSwitch : MonoBehaviour
         {
             Debug.Log(www.error);
         }
+        www.Dispose();
     }
 
     public class cofigInfo

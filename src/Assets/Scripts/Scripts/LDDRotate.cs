@@ -23,9 +23,9 @@ public class LDDRotate : MonoBehaviour
                 ldd.DORotate(new Vector3(0, 0, 15), 0.6f).SetEase(Ease.InOutQuad)
                     .SetLoops(-1, LoopType.Yoyo);
             });
-            ldd.DOMoveX(-distance, 0.6f).OnKill(() =>
+            ldd.DOMoveX(ldd.position.x - distance, 0.6f).OnKill(() =>
             {
-                ldd.DOMoveX(distance, 0.6f).SetEase(Ease.InOutQuad)
+                ldd.DOMoveX(ldd.position.x + 2 * distance, 0.6f).SetEase(Ease.InOutQuad)
                     .SetLoops(-1, LoopType.Yoyo);
             });
         

@@ -313,7 +313,7 @@ public class GameSave : MonoBehaviour
     {
         if (tr == null)
             return string.Empty;
-        string strs = string.Empty;
+        string strs = tr.name;
         return GetEntirePath(tr, strs);
     }
 

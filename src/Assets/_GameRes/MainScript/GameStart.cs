@@ -55,7 +55,7 @@ public class GameStart : MonoBehaviour
         }
         else if (level == 6)
         {
-            PanelManager.GetInstance().Load("Y3", "Y3", PanelManager.mainRoot);
+            PanelManager.GetInstance().Load("Y6", "Y6", PanelManager.mainRoot);
         }
         else if (level == 7)
         {

@@ -30,12 +30,14 @@ public class GetMoreGameInfo : MonoBehaviour
         if (txt.error != null)
         {
             Debug.Log(txt.error);
+            txt.Dispose();
             yield break;
         }
 
         Debug.Log(txt.text);
         List<string> temName = new List<string>();
         string[] strs = txt.text.Split('\n');
+        txt.Dispose();
         foreach (string s in strs)
         {
             string s1 = s.Trim();
@@ -61,11 +63,13 @@ public class GetMoreGameInfo : MonoBehaviour
             if (ima.error != null)
             {
                 Debug.Log(ima.error);
+                ima.Dispose();
                 continue;
             }
             else
             {
                 imas.Add(Sprite.Create(ima.texture,new Rect(0,0,ima.texture.width,ima.texture.height),new Vector2(0.5f, 0.5f)));
+                ima.Dispose();
             }
         }
         Debug.Log(imas.Count);

@@ -85,8 +85,8 @@ public class DisappearSeconds : MonoBehaviour, IPointerClickHandler//到点显�
             gameObject.SetActive(false);
             OpenOrClose();
           });
+        GameSave.instance.SaveSetFalse(GameSave.GetEntirePath(transform));
       }
-      GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(transform));
     }
 
     if (!string.IsNullOrEmpty(stepAdd))
@@ -125,12 +125,12 @@ public class DisappearSeconds : MonoBehaviour, IPointerClickHandler//到点显�
       else
       {
         if (!IsText)
-          GetComponent<Image>().DOFade(0, SecondsToDisappear).OnKill(() => {
+          GetComponent<Image>().DOFade(0, DisappearMyselfTime).OnKill(() => {
             gameObject.SetActive(false);
             OpenOrClose();
           });
         else
-          GetComponent<Text>().DOFade(0, SecondsToDisappear).OnKill(() => {
+          GetComponent<Text>().DOFade(0, DisappearMyselfTime).OnKill(() => {
             gameObject.SetActive(false);
             OpenOrClose();
           });
