@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class Wait : MonoBehaviour
 {
-    public static IEnumerator W(float time , Action ac)
+    public static IEnumerator ForSeconds(float time , Action ac)
     {
         yield return new WaitForSeconds(time);
         ac.Invoke();

@@ -6,7 +6,7 @@ public class MoveUp : MonoBehaviour,IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
-        StartCoroutine(Wait.W(0.4f, () =>
+        StartCoroutine(Wait.ForSeconds(0.4f, () =>
         {
             transform.DOMoveY(transform.position.y - 1, 0.4f);
         }));

@@ -7,7 +7,7 @@ public class ShowDialogue : MonoBehaviour
     public GameObject show;
     private void OnEnable()
     {
-        StartCoroutine(Wait.W(0.8f, () =>{
+        StartCoroutine(Wait.ForSeconds(0.8f, () =>{
           
             Debug.Log("ss");
             GetComponent<Image>().DOFade(0, 0.2f).OnKill(() =>
