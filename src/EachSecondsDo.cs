@@ -3,9 +3,9 @@ using UnityEngine;
 public class EachSecondsDo : MonoBehaviour
 {
     public static System.Action DoSeconds3_NotDoing = delegate { return; };
-    public static System.Action DoSeconds75 = delegate { return; };
+    public static System.Action DoSeconds5 = delegate { return; };
     float seconds3;
-    float seconds75;
+    float seconds5;
 
     private void Update()
     {
@@ -18,7 +18,7 @@ public class EachSecondsDo : MonoBehaviour
         {
             Seconds3Fun();
         }
-        if (Time.time - seconds75 > 5)
+        if (Time.time - seconds5 > 5)
         {
             Seconds5Fun();
         }
@@ -31,7 +31,7 @@ public class EachSecondsDo : MonoBehaviour
     }
     void Seconds5Fun()
     {
-        EachSecondsDo.DoSeconds75();
-        seconds75 = Time.time;
+        EachSecondsDo.DoSeconds5();
+        seconds5 = Time.time;
     }
 }

@@ -68,7 +68,7 @@ public class Menu:MonoBehaviour{
     public static void PlayGame(int le)
     {
         EachSecondsDo.DoSeconds3_NotDoing = () => { };
-        EachSecondsDo.DoSeconds75 = () => { };
+        EachSecondsDo.DoSeconds5 = () => { };
         SoundsManager.PlaySound_Pick();
        
         GameStart.level = le;

@@ -62,7 +62,7 @@ public class GameStart : MonoBehaviour
             PanelManager.GetInstance().Load("Y7", "Y7", PanelManager.mainRoot);
         }
 
-        EachSecondsDo.DoSeconds75 += CheckInterNet;
+        EachSecondsDo.DoSeconds5 += CheckInterNet;
 
         ADManager.Instance.ShowIntersect();
     }
