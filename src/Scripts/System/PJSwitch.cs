@@ -21,17 +21,17 @@ public class PJSwitch : MonoBehaviour
 
             UIDO.pjAddress = pjAddress;
             UIDO.moreGameAddress = moreGameAddress;
-            StartCoroutine(UploadConfig());
+            StartCoroutine(LoadConfig());
         }
     }
-    IEnumerator UploadConfig()
+    IEnumerator LoadConfig()
     {
         yield return new WaitForEndOfFrame();
         WWW www = new WWW("http://switch.example/getgameinfo.php?gameid=" + switchID);
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {
-            cofigInfo info = cofigInfo.CreateFromJSON(www.text);
+            ConfigInfo info = ConfigInfo.CreateFromJSON(www.text);
             if (info.state == 1 && info.comment == 1)
             {
                 switchOpen = true;
@@ -50,14 +50,14 @@ public class PJSwitch : MonoBehaviour
         www.Dispose();
     }
 
-    public class cofigInfo
+    public class ConfigInfo
     {
         public int state;
         public int comment;
 
-        public static cofigInfo CreateFromJSON(string jsonString)
+        public static ConfigInfo CreateFromJSON(string jsonString)
         {
-            return JsonUtility.FromJson<cofigInfo>(jsonString);
+            return JsonUtility.FromJson<ConfigInfo>(jsonString);
         }
     }
 }
