@@ -34,10 +34,10 @@ public class NetworkManager
                 WWW www = new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
                 while (!www.isDone)
                     await Task.Yield();
-                string srt = www.text.Substring(2);
+                string timestamp = www.text.Substring(2);
                 www.Dispose();
                 DateTime dt2 = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-                dt = dt2.AddMilliseconds(Convert.ToDouble(srt));
+                dt = dt2.AddMilliseconds(Convert.ToDouble(timestamp));
             }
             response.Close();
         }
@@ -62,11 +62,11 @@ public class NetworkManager
 
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                StreamReader str = new StreamReader(response.GetResponseStream());
-                string strTimeInfo = str.ReadToEnd();
-                str.Close();
+                StreamReader reader = new StreamReader(response.GetResponseStream());
+                string ip = reader.ReadToEnd();
+                reader.Close();
                 response.Close();
-                return strTimeInfo;
+                return ip;
             }
             else
             {
@@ -94,15 +94,15 @@ public class NetworkManager
 
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                StreamReader str = new StreamReader(response.GetResponseStream());
-                string strTimeInfo = str.ReadToEnd();
-                str.Close();
+                StreamReader reader = new StreamReader(response.GetResponseStream());
+                string xmlText = reader.ReadToEnd();
+                reader.Close();
                 response.Close();
                 XmlDocument xml = new XmlDocument();
                 xml.XmlResolver = null;
-                xml.LoadXml(strTimeInfo);
+                xml.LoadXml(xmlText);
                 var list = xml.GetElementsByTagName("query");
-                return list[0].ChildNodes[2].InnerText.ToString();
+                return list[0].ChildNodes[2].InnerText;
             }
             else
             {
