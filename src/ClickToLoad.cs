@@ -93,15 +93,15 @@ public class ClickToLoad : MonoBehaviour, IPointerClickHandler
 
         if (doScale)
         {
-            var mainRoot = PanelManager.GetInstance().BackToMain;
-            var target = mainRoot.transform.position;
+            var backToMain = PanelManager.GetInstance().BackToMain;
+            var target = backToMain.transform.position;
             vaguePicture.SetActive(true);
             var vageImage = vaguePicture.GetComponent<Image>();
             if (vagueMain != null && vageImage.sprite != vagueMain)
             {
                 vageImage.sprite = vagueMain;
             }
-            var mbg = mainRoot.GetComponent<Image>();
+            var mbg = backToMain.GetComponent<Image>();
             vageImage.DOFade(1, 0.6f);
             var loadImage = load.GetComponent<Image>();
             if (loadImage != null)
@@ -115,13 +115,13 @@ public class ClickToLoad : MonoBehaviour, IPointerClickHandler
                 mbg.DOColor(Color.white, 0.6f);
             }
             load.transform.position = transform.position;
-            mainRoot.transform.position = transform.position;
+            backToMain.transform.position = transform.position;
             load.transform.DOMove(target, 0.4f);
-            mainRoot.transform.DOMove(target, 0.4f);
+            backToMain.transform.DOMove(target, 0.4f);
             load.transform.localScale = new Vector3(0, 0, load.transform.position.z);
-            mainRoot.transform.localScale = new Vector3(0, 0, load.transform.position.z);
+            backToMain.transform.localScale = new Vector3(0, 0, load.transform.position.z);
             load.transform.DOScale(1, 0.8f);
-            mainRoot.transform.DOScale(1, 0.8f);
+            backToMain.transform.DOScale(1, 0.8f);
         }
         else
             FadeTrs_Show(load.transform, true);
