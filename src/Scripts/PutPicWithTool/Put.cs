@@ -131,8 +131,7 @@ public class Put : MonoBehaviour, IPointerClickHandler
                 {
                     if (tar != null)
                     {
-                        Transform t = tar.transform;
-                        GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(t));
+                        GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(tar.transform));
                     }
                 }
 
@@ -141,12 +140,10 @@ public class Put : MonoBehaviour, IPointerClickHandler
             {
                 if (tar != null)
                 {
-                    Transform t = tar.transform;
-
                     if (destory)
-                        GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(t));
+                        GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(tar.transform));
                     else
-                        GameSave.instance.SaveSetFalse(GameSave.GetEntirePath(t));
+                        GameSave.instance.SaveSetFalse(GameSave.GetEntirePath(tar.transform));
                 }
             }
 
@@ -154,9 +151,7 @@ public class Put : MonoBehaviour, IPointerClickHandler
             {
                 if (tar != null)
                 {
-                    Transform t = tar.transform;
-
-                    GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(t));
+                    GameSave.instance.SaveOpenPath(GameSave.GetEntirePath(tar.transform));
                 }
             }
 
@@ -164,12 +159,10 @@ public class Put : MonoBehaviour, IPointerClickHandler
             {
                 if (tar != null)
                 {
-                    Transform t = tar.transform;
-
                     if (destory)
-                        GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(t));
+                        GameSave.instance.SaveDeletePath(GameSave.GetEntirePath(tar.transform));
                     else
-                        GameSave.instance.SaveSetFalse(GameSave.GetEntirePath(t));
+                        GameSave.instance.SaveSetFalse(GameSave.GetEntirePath(tar.transform));
                 }
             }
         }
@@ -340,10 +333,10 @@ public class Put : MonoBehaviour, IPointerClickHandler
                 {
                     if (finalHideTar != null)
                     {
-                        Image imaShow = finalHideTar.GetComponent<Image>();
-                        if (imaShow != null)
+                        Image imaHide = finalHideTar.GetComponent<Image>();
+                        if (imaHide != null)
                         {
-                            imaShow.DOFade(0, showTime).OnKill(() =>
+                            imaHide.DOFade(0, showTime).OnKill(() =>
                             {
                                 if (hideTars.Count > 0 && finalShowTars.Count <= 0)
                                 {
@@ -356,9 +349,9 @@ public class Put : MonoBehaviour, IPointerClickHandler
                                     }
                                 }
                                 if (destory)
-                                    Destroy(imaShow.gameObject);
+                                    Destroy(imaHide.gameObject);
                                 else
-                                    imaShow.gameObject.SetActive(false);
+                                    imaHide.gameObject.SetActive(false);
                             });
                         }
                         else
