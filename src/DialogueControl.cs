@@ -31,13 +31,13 @@ public class DialogueControl : MonoBehaviour, IPointerClickHandler
     this.contents = contents;
     this.order = order;
   }
-  public void Set_Order_Contents(List<string> contents, List<int> order, GameObject open, GameObject close, bool Nsa)
+  public void Set_Order_Contents(List<string> contents, List<int> order, GameObject open, GameObject close, bool doNotSave)
   {
     this.contents = contents;
     this.order = order;
     this.open = open;
     this.close = close;
-    notSave = Nsa;
+    notSave = doNotSave;
   }
   void Start()
   {
