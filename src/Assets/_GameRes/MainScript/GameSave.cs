@@ -313,20 +313,19 @@ public class GameSave : MonoBehaviour
     {
         if (tr == null)
             return string.Empty;
-        string strs = tr.name;
-        return GetEntirePath(tr, strs);
+        return GetEntirePath(tr, tr.name);
     }
 
-    static string GetEntirePath(Transform tr, string empty)
+    static string GetEntirePath(Transform tr, string path)
     {
         if (tr.parent != null && tr.parent.name != "Panel")
         {
-            if (empty == string.Empty)
-                empty = tr.name;
-            empty = empty.Insert(0, tr.parent.name + "/");
-            empty = GetEntirePath(tr.parent, empty);
+            if (path == string.Empty)
+                path = tr.name;
+            path = path.Insert(0, tr.parent.name + "/");
+            path = GetEntirePath(tr.parent, path);
         }
-        return empty;
+        return path;
     }
 }
 
