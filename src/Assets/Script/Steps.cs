@@ -39,13 +39,13 @@ public class Steps
     public static bool CheckStep(List<string> strs)
     {
         bool back = true;
-        foreach (var VARIABLE in strs)
+        foreach (var step in strs)
         {
-            if (!gameSteps.Contains(VARIABLE))
+            if (!gameSteps.Contains(step))
             {
                 back = false;
             }
-            Debug.Log("check: " + VARIABLE + "  " + back);
+            Debug.Log("check: " + step + "  " + back);
         }
         return back;
     }
@@ -53,9 +53,9 @@ public class Steps
     public static void ShowSteps()
     {
         string s = string.Empty;
-        foreach (var VARIABLE in gameSteps)
+        foreach (var step in gameSteps)
         {
-            s = s + "_" + VARIABLE;
+            s = s + "_" + step;
         }
         Debug.Log("All: "+s);
     }
