@@ -164,13 +164,13 @@ public class HuaRongDao : MonoBehaviour {
 
         foreach (HRDPos pos in tar.posUsing)
         {
-            HRDPos rawPos = new HRDPos(pos.x + x_, pos.y - y_);
-            Debug.Log(rawPos.x + "_" + rawPos.y);
+            HRDPos newPos = new HRDPos(pos.x + x_, pos.y - y_);
+            Debug.Log(newPos.x + "_" + newPos.y);
           
-            if (tempAll.Contains(rawPos) == false && rawPos.x <= maxX && rawPos.y <= maxY && rawPos.x >= 0 && rawPos.y >= 0)
+            if (tempAll.Contains(newPos) == false && newPos.x <= maxX && newPos.y <= maxY && newPos.x >= 0 && newPos.y >= 0)
             {
-                tempAll.Add(rawPos);
-                temp.Add(rawPos);
+                tempAll.Add(newPos);
+                temp.Add(newPos);
             }
             else
             {
