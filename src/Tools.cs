@@ -63,11 +63,11 @@ public class Tools : MonoBehaviour
 
         go.name = name;
         go.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Tools/" + spriteName);
-        ClickOnTools clickK = go.GetComponent<ClickOnTools>();
-        clickK.SetUseTimes(times);
-        clickK.combineName = combineName;
-        clickK.SetToolType(t);
-        clickK.readName = readName;
+        ClickOnTools tool = go.GetComponent<ClickOnTools>();
+        tool.SetUseTimes(times);
+        tool.combineName = combineName;
+        tool.SetToolType(t);
+        tool.readName = readName;
     }
 
 
