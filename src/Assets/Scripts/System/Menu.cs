@@ -65,13 +65,13 @@ public class Menu:MonoBehaviour{
         SM.Find("Play").GetComponent<Button>().onClick.AddListener(() => { ClickPlay(); });
         SM.Find("ADS").GetComponent<Button>().onClick.AddListener(() => { PurchaseProcess.BuyAD(); });
     }
-    public static void PlayGame(int le)
+    public static void PlayGame(int level)
     {
         EachSecondsDo.DoSeconds3_NotDoing = () => { };
         EachSecondsDo.DoSeconds5 = () => { };
         SoundsManager.PlaySound_Pick();
        
-        GameStart.level = le;
+        GameStart.level = level;
         SceneManager.LoadScene(1);
 
     }
