@@ -41,14 +41,14 @@ public class ClickOnTools : MonoBehaviour, IPointerClickHandler
             
             PanelManager.UnLoadUsingTools(true);
             GameObject child = null;
-            bool lastOpen = PanelManager.GetInstance().usingRoot.Find(combineName) == null ? true : false;
+            bool lastOpen = PanelManager.GetInstance().usingRoot.Find(combineName) == null;
             //打开窗口
-            if (combineName == string.Empty | lastOpen)
+            if (combineName == string.Empty || lastOpen)
             {
                 //打开当前道具
                 if (Tools.usingTool == transform)
                 {
-                    if (combineName != string.Empty & lastOpen)//打开主工具
+                    if (combineName != string.Empty && lastOpen)//打开主工具
                     {
                         _combineMain = true;
                         child = PanelManager.GetInstance().Load("UsingThings", combineName, PanelManager.GetInstance().usingRoot);
