@@ -42,7 +42,7 @@ public class PanelManager : MonoBehaviour
 		{
 			if (BackToMain == null)
 			{
-                GameObject obj = Instantiate (Resources.Load ("BackToMain") as GameObject, GameObject.Find ("/Canvas/Panel").transform, false) as GameObject;
+                GameObject obj = Instantiate (Resources.Load ("BackToMain") as GameObject, GameObject.Find ("/Canvas/Panel").transform, false);
                 obj.name = "BackToMain";
                 BackToMain = obj;
 			}

@@ -82,7 +82,7 @@ public class TipsInfo
     {
         get
         {
-            return gameID.ToString() + page.ToString() + language;
+            return gameID + page + language;
         }
     }
     public TipsInfo(string gameID, string page, string language)
