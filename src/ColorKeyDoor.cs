@@ -41,16 +41,6 @@ public class ColorKeyDoor : MonoBehaviour
 
 
 
-    string s = "";
-    for (int i = 0; i < correctOrder.Length; i++)
-    {
-
-      s += gos[i].GetComponent<ClickToChangeColor>().x + " : " + correctOrder[i] + "|";
-
-
-    }
-
-
     SoundsManager.PlaySound_Key();
 
     for (int i = 0; i < correctOrder.Length; i++)
