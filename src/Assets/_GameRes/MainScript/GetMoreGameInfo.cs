@@ -23,9 +23,9 @@ public class GetMoreGameInfo : MonoBehaviour
     //获取其他游戏的配置文件
     public IEnumerator GetInfo()
     {
-        string configura = "http://203.0.113.10/Android_google_1/config.txt?";
+        string configAddress = "http://203.0.113.10/Android_google_1/config.txt?";
 
-        WWW txt = new WWW(configura + System.DateTime.UtcNow.ToShortTimeString());
+        WWW txt = new WWW(configAddress + System.DateTime.UtcNow.ToShortTimeString());
         yield return txt;
         if (txt.error != null)
         {
